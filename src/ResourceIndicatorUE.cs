@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Pairs an indicator with an item ID so both can be set in the inspector.
+/// </summary>
+[Serializable]
+public class ResourceIndicatorue
+{
+	public ResourceIndicator indicator;
+	public int pItemID;
+}
