@@ -179,7 +179,7 @@ public class Player : MonoBehaviour
 				}
                 // maxExp rises once the level increases.
                 level++;
-				BannerRouter.SetEvent(RouterEvent.LEVELCHANGED, level.ToString());
+				BannerRouter.SetEvent(RouterEvent.LEVEL, level.ToString());
                 TheField.Drop(Item.levID, pObject);
 
                 Ruby.count += 1;

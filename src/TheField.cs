@@ -421,11 +421,6 @@ public class TheField : FieldBase
         _score = 0;
         _maxScore = FieldBase.maxScore((int)fieldSize.x, (int)fieldSize.y);
 		
-		for (int j = (int)fieldSize.magnitude; j > 0; j--)
-        {
-            spawn();
-        }
-		
 		int bigger = 0;
 		// Walks the prefabs from highest to lowest. It links each one to the next tier, gives
 		// index j a score of 2^j, and gives a bonus chance that rises by 5 per step down from the
@@ -440,6 +435,11 @@ public class TheField : FieldBase
 			ItemsPrefabs[j].bonusChance = bigger;
 			bigger += 5; if (bigger > 100) bigger = 100;
 		}
+		
+		for (int j = (int)fieldSize.magnitude; j > 0; j--)
+        {
+            spawn();
+        }
     }
 
     void spawn(Cell pCell = null, CellItem pItem = null)

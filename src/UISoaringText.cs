@@ -47,6 +47,7 @@ public class UISoaringText : MonoBehaviour {
 			if (ps > livetime / 2) {
 				col.a = 1 - ps;
 			}
+			color = col;
 		} else {
 			Destroy (gameObject);
 		}
