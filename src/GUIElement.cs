@@ -46,8 +46,7 @@ public class GUIElement<T> : GUIElementBase where T : GUIElement<T>
 
 	protected void AddOpened()
 	{
-		if (!_opened.Contains((T)this))
-			_opened.Add((T)this);
+		_opened.Add((T)this);
 	}
 
 	protected void AddClosed()

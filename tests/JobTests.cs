@@ -25,6 +25,9 @@ public class JobTests
 		{
 			Assert.Contains("Field 1:", s.Run("play 1"));
 			Assert.Equal(5, s.Pieces);
+			// The seed puts two of the first pieces, a and a, in the first column.
+			Assert.Contains("XP 2/100", s.Run("swipe up"));
+			Assert.Equal("b", s.At(0, 3));
 			Assert.Contains("no play button", s.Run("back") + s.Run("play 2"));
 			Assert.True(!Player.gameplay);
 		}

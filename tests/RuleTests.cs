@@ -27,6 +27,20 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void TheScoreTextFadesOut()
+	{
+		using (Session s = new Session())
+		{
+			s.Run("play 1");
+			GUIManager.Score(s.Cell(0, 0), 5);
+			s.Game.Settle(0.75f);
+			UnityEngine.UI.Text text = s.Cell(0, 0).GetComponentInChildren<UISoaringText>().GetComponentInChildren<UnityEngine.UI.Text>();
+			Assert.Equal("+5", text.text);
+			Assert.True(text.color.a < 0.5f);
+		}
+	}
+
+	[Fact]
 	public void MedalsFollowTheScoresShareOfTheMaximumAndOnlyImprove()
 	{
 		using (Session s = new Session())
