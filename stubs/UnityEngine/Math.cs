@@ -17,7 +17,6 @@ namespace UnityEngine
 
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
-		public override string ToString() { return string.Format("({0:F2}, {1:F2})", x, y); }
 	}
 
 	[Serializable]
@@ -147,7 +146,6 @@ namespace UnityEngine
 
 		/// <summary>min included, max excluded.</summary>
 		public static int Range(int min, int max) { return max <= min ? min : _random.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)_random.NextDouble() * (max - min); }
 		public static float value { get { return (float)_random.NextDouble(); } }
 	}
 }
