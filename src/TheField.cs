@@ -399,8 +399,8 @@ public class TheField : FieldBase
 				float da = (startPos.y > 0f) ? startPos.y : -startPos.y;
 				float accuracy= slide / da;
 				// Ratios near 1 are pure diagonals. A swipe is accepted when |x|/|y| is between
-				// 0.5 and 25 and the squared length is over 0.5 world units.
-				if (accuracy > 0.5f && accuracy < 25f && startPos.sqrMagnitude > 0.5f)
+				// 0.5 and 25, the squared length is over 0.5 world units and no piece is still sliding.
+				if (accuracy > 0.5f && accuracy < 25f && startPos.sqrMagnitude > 0.5f && moveAllowed)
 				{
 					StartCoroutine(MakeMove(dX, dY));
 				}
@@ -538,8 +538,9 @@ public class TheField : FieldBase
 	
 	private void OnGlobalItemDestroy(CellItem pItem, bool pUpdating)
 	{
-		// Only items with a positive score award points when destroyed.
-		if (pItem.score > 0)
+		// Only items with a positive score award points when destroyed, and none while the board is
+		// being cleared.
+		if (pItem.score > 0 && !pUpdating)
 		{
 			Cell c = pItem.GetComponentInParent<Cell>();
 			Score(c, pItem);

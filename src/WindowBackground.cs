@@ -47,9 +47,11 @@ public class WindowBackground : MonoBehaviour
         backImage.enabled = true;
         backImage.color = black ? shadow : transparent;
         instance.transform.SetParent(windowTransform.parent);
-        // One index below the window puts the backdrop in the same parent and draws it just before
-        // the window, so it dims everything behind the window but not the window itself.
-        instance.transform.SetSiblingIndex(windowTransform.GetSiblingIndex() - 1);
+        // The backdrop goes in the same parent just before the window, so it dims everything behind
+        // the window but not the window itself. Standing after the window, it takes the window's
+        // index; standing before it, one less.
+        int index = windowTransform.GetSiblingIndex();
+        instance.transform.SetSiblingIndex(instance.transform.GetSiblingIndex() < index ? index - 1 : index);
     }
 
     public static void Show(bool show, WindowBase window)

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -44,6 +45,16 @@ public class JobTests
 			Assert.Equal("b", s.At(0, 3));
 			Assert.Equal(2, s.Pieces);
 			Assert.Contains("XP 2/100", screen);
+
+			// A second swipe while the piece still slides is not taken.
+			s.Board("....", "....", "....", "a...");
+			MethodInfo swipe = typeof(Game).GetMethod("Swipe", BindingFlags.NonPublic | BindingFlags.Instance);
+			swipe.Invoke(s.Game, new object[] { "up" });
+			s.Game.Settle(0.02f);
+			swipe.Invoke(s.Game, new object[] { "right" });
+			s.Game.Settle(4f);
+			Assert.Equal("a", s.At(0, 3));
+			Assert.Equal(2, s.Pieces);
 		}
 	}
 
@@ -74,8 +85,10 @@ public class JobTests
 
 			s.Board("aba", "bab", "aba");
 			Assert.Contains("[finish]  Retry (No Stars)", s.Run("swipe left"));
+			int experience = Player.ItemCount(Item.expID);
 			Assert.DoesNotContain("Game Over", s.Run("click finish"));
 			Assert.Equal(4, s.Pieces);
+			Assert.Equal(experience, Player.ItemCount(Item.expID));
 			Assert.True(Player.gameplay);
 		}
 	}

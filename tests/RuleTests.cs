@@ -104,6 +104,8 @@ public class RuleTests
 			vote.Open();
 			Assert.Equal(new WindowBase[] { quit, vote }, GUIElement<WindowBase>.Opened);
 			Assert.Equal(1, opened);
+			WindowBackground.Show(true, vote);
+			Assert.Equal(vote.transform.GetSiblingIndex() - 1, WindowBackground.instance.transform.GetSiblingIndex());
 			vote.Close();
 			vote.Close();
 			Assert.False(vote.IsOpened);
