@@ -18,7 +18,7 @@ public class GUIManager: MonoBehaviour {
 	[SerializeField] Button settingsButton;
 
     [SerializeField]
-    ResourceIndicatorue[] indicators;
+    ResourceIndicatorUE[] indicators;
 
 	#endregion
 
@@ -64,7 +64,7 @@ public class GUIManager: MonoBehaviour {
     /// </summary>
     public static ResourceIndicator GetIndicator(int pItemID)
     {
-        foreach(ResourceIndicatorue a in instance.indicators)
+        foreach(ResourceIndicatorUE a in instance.indicators)
         {
             if (a.pItemID == pItemID)
                 return a.indicator;

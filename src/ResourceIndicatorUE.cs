@@ -4,7 +4,7 @@ using System;
 /// Pairs an indicator with an item ID so both can be set in the inspector.
 /// </summary>
 [Serializable]
-public class ResourceIndicatorue
+public class ResourceIndicatorUE
 {
 	public ResourceIndicator indicator;
 	public int pItemID;
