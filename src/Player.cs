@@ -78,8 +78,7 @@ public class Player : MonoBehaviour
                 foreach (Item i in items)
                 {
                     // Counts are keyed by item name, so renaming an item drops its saved value.
-                    int count = JSONHelper.Get(json, i.name, 0);
-                    i.count = count;
+                    i.count = JSONHelper.Get(json, i.name, 0);
                 }
             }
         }

@@ -65,8 +65,8 @@ public class UIValueSlider : MonoBehaviour
 	{
 		float progress = 0f;
 		
-		float startValue = (float)(cCount);
-		float endValue = (float)(newval);
+		float startValue = cCount;
+		float endValue = newval;
 		
 		// Larger jumps animate longer. A change of 5000 takes 0.25s before scaling by 1 +
 		// durationAddMultiplier.
