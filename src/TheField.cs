@@ -392,12 +392,12 @@ public class TheField : FieldBase
 					dX = -1;
 				}
 				
-				// Prevents division by zero in the slide/da ratio.
+				// Prevents division by zero in the absX/absY ratio.
 				if (startPos.y == 0f) startPos.y = 0.01f;
 				
-				float slide = (startPos.x > 0f) ? startPos.x : -startPos.x;
-				float da = (startPos.y > 0f) ? startPos.y : -startPos.y;
-				float accuracy= slide / da;
+				float absX = (startPos.x > 0f) ? startPos.x : -startPos.x;
+				float absY = (startPos.y > 0f) ? startPos.y : -startPos.y;
+				float accuracy= absX / absY;
 				// Ratios near 1 are pure diagonals. A swipe is accepted when |x|/|y| is between
 				// 0.5 and 25, the squared length is over 0.5 world units and no piece is still sliding.
 				if (accuracy > 0.5f && accuracy < 25f && startPos.sqrMagnitude > 0.5f && moveAllowed)
@@ -497,18 +497,18 @@ public class TheField : FieldBase
         {
             if (pX >= 0 && pX < fieldSize.x && pY >= 0 && pY < fieldSize.y)
             {
-                Cell pNewCell = cells2D[pX, pY] as Cell;
-                if (!pNewCell.isEnabled)
+                Cell newCell = cells2D[pX, pY] as Cell;
+                if (!newCell.isEnabled)
                 {
                     break;
                 }
-                if (string.IsNullOrEmpty(pNewCell.willAssign))
+                if (string.IsNullOrEmpty(newCell.willAssign))
                 {
-                    result = pNewCell;
+                    result = newCell;
                 }
-				else if (pNewCell.willAssign.Equals(pItem.name))
+				else if (newCell.willAssign.Equals(pItem.name))
 				{
-					result = pNewCell;
+					result = newCell;
 				}
                 else
                 {

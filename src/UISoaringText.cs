@@ -5,7 +5,7 @@ public class UISoaringText : MonoBehaviour {
 	Text text;
 	Color col;
 	Outline ol;
-	float ps;
+	float elapsed;
 	public float livetime = 1f;
 	Vector3 dest = new Vector3 (0, 1, -1);
 
@@ -38,14 +38,14 @@ public class UISoaringText : MonoBehaviour {
 
 	void Update ()
 	{
-		ps += Time.deltaTime;
+		elapsed += Time.deltaTime;
 
-		if (ps < livetime) {
+		if (elapsed < livetime) {
 			// The slerp factor is the elapsed time, so the text closes in on dest faster as it
 			// ages.
-			transform.localPosition	= Vector3.SlerpUnclamped (transform.localPosition, dest, ps);
-			if (ps > livetime / 2) {
-				col.a = 1 - ps;
+			transform.localPosition	= Vector3.SlerpUnclamped (transform.localPosition, dest, elapsed);
+			if (elapsed > livetime / 2) {
+				col.a = 1 - elapsed;
 			}
 			color = col;
 		} else {
