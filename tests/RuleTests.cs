@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules that the jobs rest on.</summary>
+/// <summary>The game's rules for pieces, windows and progress.</summary>
 public class RuleTests
 {
 	[Fact]

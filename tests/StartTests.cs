@@ -3,8 +3,8 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job of the start, through the host's scene and commands.</summary>
-public class JobTests
+/// <summary>What the start does, through the host's scene and commands.</summary>
+public class StartTests
 {
 	[Fact]
 	public void MenuListsTheFieldsWithTheirNeeds()
